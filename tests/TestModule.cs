@@ -1,4 +1,6 @@
 using Torritix.SupportAssist.Client.AgentContracts;
+using Torritix.SupportAssist.Client.RestFramework;
+using Torritix.SupportAssist.Client.SecurityHelper;
 using Microsoft.Extensions.Configuration;
 using System;
 using System.Collections.Generic;
@@ -15,6 +17,16 @@ namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager.Tests
         public static readonly string UatKey = "uat-key";
         public static readonly string[] ProdKeys = { "prod-key-1", "prod-key-2", "prod-key-3" };
 
+        /// <summary>
+        /// Where the encrypted gateway URL of the settings points
+        /// </summary>
+        public static readonly string GatewayPrefix = "http://localhost:47213/";
+
+        /// <summary>
+        /// http://localhost:47213/catalog, made by: openssl enc -aes-256-cbc -pbkdf2 -base64 -A -pass pass:test-access-key
+        /// </summary>
+        public static readonly string EncryptedGatewayUrl = "U2FsdGVkX1/4PEIAl1sgp5ukJy/+Qz1DL10Fo4kzTUTguDWNO3H3/AwQm7ETGRCV";
+
         static TestModule()
         {
             Environment.SetEnvironmentVariable("TORRITIX_ACCESS_PROVIDER_KEY", "test-access-key");
@@ -24,6 +36,10 @@ namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager.Tests
         }
 
         public CentralDataStore DataStore { get; }
+
+        public SettingsAccount Account { get; }
+
+        public CustomCatalogDownloadService DownloadService { get; }
 
         public CustomCatalogUtility Utility { get; }
 
@@ -51,6 +67,10 @@ namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager.Tests
                 ["CustomCatalogDetails:DCRMEnabled"] = "true",
                 ["CustomCatalogDetails:CatalogID"] = "OrgCatalog",
                 ["CustomCatalogDetails:CatalogRevision"] = "2",
+                ["AccessToken"] = "test-token",
+                ["SATDCustomCatalogDownloadUrl"] = EncryptedGatewayUrl,
+                ["TrustedDomains:0"] = "localhost",
+                ["TrustedRootCertificates"] = DataPath("root.pem"),
             };
             foreach (var (key, value) in overrides)
             {
@@ -66,7 +86,9 @@ namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager.Tests
             IConfigurationRoot configuration = new ConfigurationBuilder().AddInMemoryCollection(settings).Build();
 
             DataStore = new CentralDataStore(configuration);
-            Utility = new CustomCatalogUtility(null, null, new CustomCatalogKeyProvider(), configuration, new CustomCatalogDownloadService(null));
+            Account = new SettingsAccount(configuration);
+            DownloadService = new CustomCatalogDownloadService(new RestClient());
+            Utility = new CustomCatalogUtility(new CertificateUtility(configuration), new EncryptionDecryption(), new CustomCatalogKeyProvider(), configuration, DownloadService);
             Utility.CustomCatalogFolderPath = Folder;
             Handler = new CustomCatalogHandler(Utility);
         }
