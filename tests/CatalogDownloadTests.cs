@@ -21,18 +21,29 @@ namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager.Tests
         }
 
         [Fact]
-        public void ProcessCustomCatalog_DownloadsAValidCabAndHandsItOnUnderItsETag()
+        public void Main_DownloadsAValidCabAndPrintsTheRetryCodeAndTheCabsUri()
         {
             var module = new TestModule();
-            using (Serve(TestModule.DataPath()))
+            TextWriter standardOutput = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
             {
-                Assert.Equal(CustomCatalogRetryCodes.CompletedUsingCustomCatalog, module.Handler.ProcessCustomCatalog(module.Account, module.DataStore, EScanSource.User));
+                using (Serve(TestModule.DataPath()))
+                {
+                    Assert.Equal(0, Program.Main(new[] { "User", module.SettingsFile }));
+                }
+                Assert.Equal(2, Program.Main(new[] { "Nightly", module.SettingsFile }));
+            }
+            finally
+            {
+                Console.SetOut(standardOutput);
             }
 
             string etag = Convert.ToHexStringLower(SHA256.HashData(File.ReadAllBytes(TestModule.DataPath("2", "OrgCatalog.cab")))) + ".cab";
             string cab = Path.Combine(module.Folder, etag);
             Assert.Equal(new[] { cab }, Directory.GetFiles(module.Folder));
-            Assert.Equal(new Uri(cab), module.Handler.GetCustomCatalogUri(module.DataStore));
+            Assert.Equal($"CompletedUsingCustomCatalog{Environment.NewLine}{new Uri(cab)}{Environment.NewLine}", output.ToString());
         }
 
         [Fact]

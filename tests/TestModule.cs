@@ -5,11 +5,12 @@ using Microsoft.Extensions.Configuration;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Json;
 
 namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager.Tests
 {
     /// <summary>
-    /// Joins the module's classes as the program does, over settings of a test's own.
+    /// Joins the module's classes as the program does, over a settings file of a test's own.
     /// </summary>
     internal sealed class TestModule
     {
@@ -51,6 +52,11 @@ namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager.Tests
         public string Folder { get; }
 
         /// <summary>
+        /// The settings, written as the program's settings file
+        /// </summary>
+        public string SettingsFile { get; }
+
+        /// <summary>
         /// Builds the module; a pair in <paramref name="overrides"/> replaces a default setting, or removes it when its value is null.
         /// </summary>
         public TestModule(params (string Key, string Value)[] overrides)
@@ -83,7 +89,9 @@ namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager.Tests
                     settings[key] = value;
                 }
             }
-            IConfigurationRoot configuration = new ConfigurationBuilder().AddInMemoryCollection(settings).Build();
+            SettingsFile = Path.Combine(programDataDir, "appsettings.json");
+            File.WriteAllText(SettingsFile, JsonSerializer.Serialize(settings));
+            IConfigurationRoot configuration = new ConfigurationBuilder().AddJsonFile(SettingsFile).Build();
 
             DataStore = new CentralDataStore(configuration);
             Account = new SettingsAccount(configuration);

@@ -42,7 +42,10 @@ namespace Torritix.SupportAssist.Client.SecurityHelper
                 var errorOutput = process.StandardError.ReadToEndAsync();
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
-                Logger.Debug($"osslsigncode verify {filePath} : {output}{errorOutput.Result}");
+                if (process.ExitCode != 0)
+                {
+                    Logger.Error($"Signature of {filePath} not verified : {output}{errorOutput.Result}");
+                }
                 return process.ExitCode == 0;
             }
             catch (Win32Exception ex)
