@@ -78,7 +78,7 @@ namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager
 
                 // The body is written straight to the file; any error text comes back through the
                 // out parameter, not as an exception.
-                var response = _restClient.DownloadContent<string>(url, downloadedFilePath, EHttpRestVerb.GET, headers, string.Empty, out string assetJsonFileResponseError);
+                var response = _restClient.DownloadContent<string>(url, downloadedFilePath, EHttpRestVerb.GET, headers, string.Empty, out string catalogFileResponseError);
                 // The response header map may be null or lack ETag; the returned name then stays
                 // empty and the later rename targets the folder path itself.
                 if (response?.ContainsKey("ETag") == true)
@@ -88,7 +88,7 @@ namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager
                 Logger.Info("Downloaded file name : " + catalogFileName + " at location : " + downloadLocation);
                 // Success is judged only by the absence of an error string, not by whether an ETag
                 // arrived.
-                return Tuple.Create(string.IsNullOrEmpty(assetJsonFileResponseError), catalogFileName);
+                return Tuple.Create(string.IsNullOrEmpty(catalogFileResponseError), catalogFileName);
             }
             catch (Exception ex)
             {

@@ -121,14 +121,14 @@ namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager
                 // is turned off is ignored.
                 if (IsCustomCatalogModeEnabled(centralDataStore))
                 {
-                    var catatlogPath = customCatalogUtility.GetCustomCatalogCabFileName();
+                    var catalogPath = customCatalogUtility.GetCustomCatalogCabFileName();
 
-                    if (!string.IsNullOrWhiteSpace(catatlogPath))
+                    if (!string.IsNullOrWhiteSpace(catalogPath))
                     {
-                        Logger.Info($"Custom catalog cab path : {catatlogPath}");
+                        Logger.Info($"Custom catalog cab path : {catalogPath}");
                         // The full local path becomes a file URI; a path that cannot parse is
                         // logged and null is returned.
-                        customCatalogCabUri = new Uri(catatlogPath);
+                        customCatalogCabUri = new Uri(catalogPath);
                     }
                 }
             }

@@ -39,8 +39,8 @@ namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager
                     return TorritixServerAccessProvider.Instance.UATSatdTorritixGatewayEApiKey;
                 case EEnvironmentType.Production:
                     // The upper bound is exclusive, so the index always falls inside the array.
-                    var cimIndex = RandomNumberGenerator.GetInt32(0, TorritixServerAccessProvider.Instance.PRODSatdTorritixGatewayEApiKey.Length);
-                    return TorritixServerAccessProvider.Instance.PRODSatdTorritixGatewayEApiKey[cimIndex];
+                    var index = RandomNumberGenerator.GetInt32(0, TorritixServerAccessProvider.Instance.PRODSatdTorritixGatewayEApiKey.Length);
+                    return TorritixServerAccessProvider.Instance.PRODSatdTorritixGatewayEApiKey[index];
                 default:
                     return TorritixServerAccessProvider.Instance.SITSatdTorritixGatewayEApiKey;
             }
