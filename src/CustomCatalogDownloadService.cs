@@ -83,7 +83,7 @@ namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager
                 // empty and the later rename targets the folder path itself.
                 if (response?.ContainsKey("ETag") == true)
                 {
-                    catalogFileName = response["ETag"]?.ToString();
+                    catalogFileName = response["ETag"];
                 }
                 Logger.Info("Downloaded file name : " + catalogFileName + " at location : " + downloadLocation);
                 // Success is judged only by the absence of an error string, not by whether an ETag
@@ -113,10 +113,9 @@ namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager
                 case EEnvironmentType.SQA:
                     return TorritixServerAccessProvider.Instance.UATSatdTorritixGatewayEApiKey;
                 case EEnvironmentType.Production:
-                    int upperIndex = TorritixServerAccessProvider.Instance.PRODSatdTorritixGatewayEApiKey.Length;
                     // In Production one of several keys is picked at random per call; GetInt32's
                     // upper bound is exclusive, so with 3 keys the index is 0, 1 or 2.
-                    int index = RandomNumberGenerator.GetInt32(0, upperIndex);
+                    int index = RandomNumberGenerator.GetInt32(0, TorritixServerAccessProvider.Instance.PRODSatdTorritixGatewayEApiKey.Length);
                     return TorritixServerAccessProvider.Instance.PRODSatdTorritixGatewayEApiKey[index];
                 default:
                     return TorritixServerAccessProvider.Instance.SITSatdTorritixGatewayEApiKey;

@@ -273,7 +273,7 @@ namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager
                 string customCatalogDownloadUrl = GetCustomCatalogDownloadUrl(catalogID, catalogRevision);
                 var (isDownloadSuccess, fileName) = customCatalogDownloadService.DownloadCatalogFile(centralDataStore, customCatalogDownloadUrl, downloadPath, jwtToken);
                 Logger.Info($"Download status of custom catalog file : {isDownloadSuccess}");
-                if (isDownloadSuccess != true)
+                if (!isDownloadSuccess)
                 {
                     return resultStatus;
                 }
