@@ -45,7 +45,7 @@ namespace Torritix.SupportAssist.Client.Agent.CustomCatalogManager.Interface
         bool InvokeCustomCatalogFileDownload(IMyAccount myAccount, ICentralDataStore centralDataStore);
 
         /// <summary>
-        /// to decompress/uncompress the ncompatible cab file 
+        /// to decompress/uncompress the catalog cab file
         /// </summary>
         /// <param name="cabFilePath">catalog cab file</param>
         /// <returns></returns>
